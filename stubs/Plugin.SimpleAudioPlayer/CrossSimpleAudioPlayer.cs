@@ -1,0 +1,29 @@
+// Stand-in for the audio plugin Plugin.SimpleAudioPlayer, which NuGet does not serve here. It has
+// only the members the game calls and stands in for the speaker: Play() writes the name of the
+// loaded file to the console, so no sound files are needed.
+using System;
+
+namespace Plugin.SimpleAudioPlayer
+{
+    public static class CrossSimpleAudioPlayer
+    {
+        public static SimpleAudioPlayer Current { get; } = new SimpleAudioPlayer();
+    }
+
+    public class SimpleAudioPlayer
+    {
+        string loaded;
+
+        public bool Load(string fileName)
+        {
+            loaded = fileName;
+            return true;
+        }
+
+        public void Play()
+        {
+            if (loaded != null)
+                Console.WriteLine($"(sound: {loaded})");
+        }
+    }
+}
