@@ -12,8 +12,9 @@ namespace SyteMex.Example
     {
         public static void Main()
         {
-            string properties = Path.Combine(
-                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SyteMex", "properties.xml");
+            string localData = Environment.GetFolderPath(
+                Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
+            string properties = Path.Combine(localData, "SyteMex", "properties.xml");
             var platform = new FormsPlatform(properties, Console.Out);
             platform.LoadApplication(new App());
             platform.Run(Console.In);
