@@ -130,13 +130,10 @@ namespace SyteMex
 			{
 				availableFields[i] = i + 1;
 			}
-			// Next(15) yields 0..14, so box 15 can never hold the artifact, and a 0 matches no box
-			// because AutomationIds start at 1.
-			artifact = random.Next(15);
+			// Boxes are numbered 1..15, as their AutomationIds are.
+			artifact = random.Next(1, 16);
 
-			// Next(14) yields 0..13, so on the first pick box 15 (index 14) can never be a chest;
-			// every later pick uses the shrinking array length instead.
-			index = random.Next(14);
+			index = random.Next(availableFields.Length);
 			treasureChests.Add(availableFields[index]);
 			treasure1 = availableFields[index];
 			// Removing the chosen value keeps chests distinct: after this the array holds 14
@@ -426,9 +423,8 @@ namespace SyteMex
 		public String CheckForArtifact()
 		{
 			Random r = new Random();
-			// Next(12) yields 0..11, so the case 12 label below is never reached; of the 12
-			// outcomes, 4 give a bomb, 2 a shovel, 2 a holy grail and 1 each for the rest.
-			int which_artifact = r.Next(12);
+			// Of the 13 outcomes, 5 give a bomb, 2 a shovel, 2 a holy grail and 1 each for the rest.
+			int which_artifact = r.Next(13);
 
 			string _artifact = "";
 			switch (which_artifact)
@@ -902,18 +898,16 @@ namespace SyteMex
 
 			if (!gameSettings.ContainsKey("firstTimeBomb"))
 			{
-				// Defaults to false, so on a fresh install the first-find bomb message never shows
-				// unless the key is set to true somewhere else.
-				gameSettings["firstTimeBomb"] = false;
+				// A player who has never found a bomb finds it for the first time.
+				gameSettings["firstTimeBomb"] = true;
 				Application.Current.SavePropertiesAsync();
 			}
 			playerData.firstTimeBomb = Convert.ToBoolean(gameSettings["firstTimeBomb"]);
 
 			if (!gameSettings.ContainsKey("firstTimeShovel"))
 			{
-				// Same default as the bomb flag, so the first-find shovel message is off unless
-				// the key is set to true somewhere else.
-				gameSettings["firstTimeShovel"] = false;
+				// Same for the first shovel found.
+				gameSettings["firstTimeShovel"] = true;
 				Application.Current.SavePropertiesAsync();
 			}
 			playerData.firstTimeShovel = Convert.ToBoolean(gameSettings["firstTimeShovel"]);
