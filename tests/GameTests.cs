@@ -20,10 +20,13 @@ namespace SyteMex.Tests
 
         static string Count(string screen, string text) => $"{screen.Split(text).Length - 1}";
 
-        static void WinRound(Game game)
+        // Digs three chests and returns what the last dig wrote.
+        static string WinRound(Game game)
         {
+            string screen = "";
             foreach (int spot in Chests(game.Board).Take(3).ToList())
-                game.Send(spot);
+                screen = game.Send(spot);
+            return screen;
         }
 
         [Fact]
@@ -52,7 +55,7 @@ namespace SyteMex.Tests
             var chests = new List<int> { game.Board.treasureChests.Count };
             for (int round = 2; round <= 9; round++)
             {
-                WinRound(game);
+                Assert.Contains("(sound: hornpipe.mp3)", WinRound(game));
                 Assert.IsType<WonPage>(game.Top);
                 string screen = game.Send(1);
                 Assert.Contains($"Round {round}", screen);
@@ -61,18 +64,6 @@ namespace SyteMex.Tests
 
             Assert.Equal(new[] { 11, 9, 8, 7, 7, 5, 5, 4, 4 }, chests);
             Assert.Equal(8, Stored("totalGamesWon"));
-        }
-
-        [Fact]
-        public void WinningPlaysTheHornpipe()
-        {
-            using var game = new Game();
-            game.Send(1);
-            List<int> chests = Chests(game.Board);
-            game.Send(chests[0]);
-            game.Send(chests[1]);
-
-            Assert.Contains("(sound: hornpipe.mp3)", game.Send(chests[2]));
         }
 
         [Fact]

@@ -102,9 +102,8 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (Application.Current != app)
                 return;
-            string buttons = alert.Accept == null ? alert.Cancel : $"{alert.Accept}] [{alert.Cancel}";
-            screen.WriteLine($"** {alert.Title} {alert.Message} [{buttons}]");
-            alert.SetResult(alert.Accept != null);
+            screen.WriteLine($"** {alert.Title} {alert.Message} [{alert.Cancel}]");
+            alert.SetResult(false);
         }
 
         void BeginInvokeOnMainThread(Action action)
@@ -225,12 +224,8 @@ namespace Xamarin.Forms.Platform.Android
             {
                 switch (size)
                 {
-                    case NamedSize.Micro: return 10;
-                    case NamedSize.Small: return 12;
                     case NamedSize.Medium: return 16;
                     case NamedSize.Large: return 22;
-                    case NamedSize.Title: return 24;
-                    case NamedSize.Header: return 28;
                     default: return 14;
                 }
             }

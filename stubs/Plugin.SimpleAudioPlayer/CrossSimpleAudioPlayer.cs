@@ -14,11 +14,7 @@ namespace Plugin.SimpleAudioPlayer
     {
         string loaded;
 
-        public bool Load(string fileName)
-        {
-            loaded = fileName;
-            return true;
-        }
+        public void Load(string fileName) => loaded = fileName;
 
         public void Play()
         {
