@@ -18,7 +18,7 @@ namespace SyteMex.Tests
 
         static List<int> Crabs(MainPage board) => Enumerable.Range(1, 15).Except(board.treasureChests).ToList();
 
-        static string Count(string screen, string text) => $"{screen.Split(text).Length - 1}";
+        static int Count(string screen, string text) => screen.Split(text).Length - 1;
 
         // Digs three chests and returns what the last dig wrote.
         static string WinRound(Game game)
@@ -156,8 +156,8 @@ namespace SyteMex.Tests
             int bombs = found.Count(a => a == "bomb.png"), shovels = found.Count(a => a == "shovel.png");
             Assert.Equal((bombs, bombs), (Stored("currentBombs"), Stored("totalBombs")));
             Assert.Equal((shovels, shovels), (Stored("currentShovels"), Stored("totalShovels")));
-            Assert.Equal("1", Count(alerts, "** Avast! Ye found a bomb!"));
-            Assert.Equal("1", Count(alerts, "** Shiver me timbers! Ye found a shovel!"));
+            Assert.Equal(1, Count(alerts, "** Avast! Ye found a bomb!"));
+            Assert.Equal(1, Count(alerts, "** Shiver me timbers! Ye found a shovel!"));
 
             game.Send("back");
             string history = game.Send(3);
