@@ -130,8 +130,9 @@ namespace Xamarin.Forms.Platform.Android
         void Draw()
         {
             tappable.Clear();
-            screen.WriteLine($"--- {TopPage.GetType().Name} ---");
-            foreach (string line in Draw(TopPage))
+            Page top = TopPage;
+            screen.WriteLine($"--- {top.GetType().Name} ---");
+            foreach (string line in Draw(top))
                 screen.WriteLine(line);
         }
 
