@@ -557,8 +557,9 @@ namespace SyteMex
 
 			Image imagebox = (Image)sender;
 			// Shrinks the box to near zero so the ScaleTo below animates it popping back with the
-			// revealed image.
-			imagebox.Scale = 0.01;
+			// revealed image; a dug box is left as it is unless a bomb is thrown at it.
+			if (isBombActive || !selectedPositions.Contains(remembered_treasure))
+				imagebox.Scale = 0.01;
 
 			if(isBombActive)
 			{
@@ -576,11 +577,13 @@ namespace SyteMex
 				song.Play();
 
 				String newimage = "puff.png";
+				bool isCrab = ((FileImageSource)imagebox.Source).File == "crab.png";
 				imagebox.Source = newimage;
 				imagebox.FadeTo(0.0, 1500);
 
-				//Destroyed the crab ok
-				crab_count--;
+				//Only a dug crab that still shows is destroyed and taken off the count
+				if (isCrab)
+					crab_count--;
 				bombcountlabel.Text = newValue.ToString();
 				SaveSettings("currentBombs", newValue);
 				return;

@@ -12,7 +12,7 @@ namespace SyteMex
         {
             InitializeComponent();
             TapGestureRecognizer mylabeltap = new TapGestureRecognizer();
-            mylabeltap.Command = new Command(() => { this.Navigation.PopModalAsync(); });
+            mylabeltap.Command = new Command(() => { this.Content.GestureRecognizers.Remove(mylabeltap); this.Navigation.PopModalAsync(); });
             mylabeltap.NumberOfTapsRequired = 1;
             this.Content.GestureRecognizers.Add(mylabeltap);
         }

@@ -13,7 +13,7 @@ namespace SyteMex
             TapGestureRecognizer mylabeltap = new TapGestureRecognizer();
             // Two modal pops remove this page and the modal page under it; the calls are not
             // awaited, so both start at once.
-            mylabeltap.Command = new Command(() => { this.Navigation.PopModalAsync(); this.Navigation.PopModalAsync(); });
+            mylabeltap.Command = new Command(() => { this.Content.GestureRecognizers.Remove(mylabeltap); this.Navigation.PopModalAsync(); this.Navigation.PopModalAsync(); });
             mylabeltap.NumberOfTapsRequired = 1;
             // The recognizer is attached to the root StackLayout, so taps on the background image
             // outside it are ignored.

@@ -102,8 +102,8 @@ namespace SyteMex.Tests
             Assert.Contains($"[{Bomb}] bomb.png   1", disarmed);
             Assert.DoesNotContain("** Ahoy!", game.Send(Bomb));
 
-            string thrown = game.Send(crabs[1]);
-            Assert.Contains($"[{crabs[1]}] puff.png", thrown);
+            string thrown = game.Send(crabs[0]);
+            Assert.Contains($"[{crabs[0]}] puff.png", thrown);
             Assert.Contains("(sound: bomb.mp3)", thrown);
             Assert.Contains($"[{Bomb}] bomb.png   0", thrown);
             Assert.Equal(0, board.crab_count);
@@ -199,6 +199,7 @@ namespace SyteMex.Tests
             game.Send(chest);
 
             Assert.DoesNotContain("(sound:", game.Send(chest));
+            Assert.Equal(1.0, game.Board.FindByName<Image>($"box{chest}").Scale);
             Assert.Equal(1, game.Board.treasure_count);
             Assert.Equal(1, Stored("totalChests"));
         }
