@@ -552,19 +552,19 @@ namespace SyteMex
 		{
 			var song = CrossSimpleAudioPlayer.Current;
 
-            String tappedBox = ((Image)sender).AutomationId.ToString();
-			int remembered_treasure = Convert.ToInt32(tappedBox);
+			String tappedBox = ((Image)sender).AutomationId;
+			int boxNumber = Convert.ToInt32(tappedBox);
 
 			Image imagebox = (Image)sender;
 			// Shrinks the box to near zero so the ScaleTo below animates it popping back with the
 			// revealed image; a dug box is left as it is unless a bomb is thrown at it.
-			if (isBombActive || !selectedPositions.Contains(remembered_treasure))
+			if (isBombActive || !selectedPositions.Contains(boxNumber))
 				imagebox.Scale = 0.01;
 
 			if(isBombActive)
 			{
 				// The bombed box is marked as selected, so a later normal tap on it is ignored.
-				selectedPositions.Add(remembered_treasure);
+				selectedPositions.Add(boxNumber);
 				//Bomb shots don't count, in case someone wants to drop it in an already dug up space
 				isBombActive = false;
 				// Derived from the stored count rather than currentBombs; the two match because
@@ -576,9 +576,8 @@ namespace SyteMex
 				song.Load("bomb.mp3");
 				song.Play();
 
-				String newimage = "puff.png";
 				bool isCrab = ((FileImageSource)imagebox.Source).File == "crab.png";
-				imagebox.Source = newimage;
+				imagebox.Source = "puff.png";
 				imagebox.FadeTo(0.0, 1500);
 
 				//Only a dug crab that still shows is destroyed and taken off the count
@@ -591,12 +590,12 @@ namespace SyteMex
 
 			// Boxes already dug are ignored, which also stops an armed shovel from being spent on
 			// them.
-			if(!selectedPositions.Contains(remembered_treasure))
+			if(!selectedPositions.Contains(boxNumber))
 			{
 				//shovels do count so check the active boolean first
 				if (isShovelActive)
 				{
-					selectedPositions.Add(remembered_treasure);
+					selectedPositions.Add(boxNumber);
 					isShovelActive = false;
 					// Derived from the stored count, as with bombs; SaveSettings below keeps
 					// playerData in step.
@@ -607,9 +606,8 @@ namespace SyteMex
 					song.Load("treasure.mp3");
 					song.Play();
 
-					String newimage = "treasure.png";
 					imagebox.ScaleTo(1.0, 500, Easing.SpringOut);
-					imagebox.Source = newimage;
+					imagebox.Source = "treasure.png";
 
 					treasure_count++;
 					shovelcountlabel.Text = newValue.ToString();
@@ -626,16 +624,16 @@ namespace SyteMex
 				else
 				{
 					// Repeats the outer check, so it is always true here.
-					if (!selectedPositions.Contains(remembered_treasure))
+					if (!selectedPositions.Contains(boxNumber))
 					{
-						selectedPositions.Add(remembered_treasure);
+						selectedPositions.Add(boxNumber);
 						String newimage = "treasure.png";
-						if (treasureChests.Contains(remembered_treasure))
+						if (treasureChests.Contains(boxNumber))
 						{
 							// Only a chest box can hold the artifact, because the artifact check
 							// sits inside the chest test; an artifact replaces that chest, so it
 							// does not add to treasure_count.
-							if (artifact == remembered_treasure)
+							if (artifact == boxNumber)
 							{
 								newimage = CheckForArtifact();
 							}
