@@ -657,9 +657,7 @@ namespace SyteMex
 									// Lifetime totals are built from playerData plus one instead
 									// of the in-memory totals, so they stay correct only because
 									// each save reloads playerData.
-									int Total_bombs = playerData.totalBombs + 1;
-
-									SaveSettings("totalBombs", Total_bombs);
+									SaveSettings("totalBombs", playerData.totalBombs + 1);
 
 									SaveSettings("currentBombs", currentBombs);
 									break;
@@ -676,8 +674,7 @@ namespace SyteMex
 									}
 
 									currentShovels++;
-									int Total_shovels = playerData.totalShovels + 1;
-									SaveSettings("totalShovels", Total_shovels);
+									SaveSettings("totalShovels", playerData.totalShovels + 1);
 									SaveSettings("currentShovels", currentShovels);
 									shovelcountlabel.Text = currentShovels.ToString();
 									break;
@@ -685,44 +682,38 @@ namespace SyteMex
 									song.Load("elvis3.mp3");
 									song.Play();
 
-									int Total_elvi = playerData.totalElvi + 1;
-									SaveSettings("totalElvi", Total_elvi);
+									SaveSettings("totalElvi", playerData.totalElvi + 1);
 									break;
 								case "pyramid.png":
 									song.Load("pyramid.mp3");
 									song.Play();
 
-									int Total_pyramids = playerData.totalPyramids + 1;
-									SaveSettings("totalPyramids", Total_pyramids);
+									SaveSettings("totalPyramids", playerData.totalPyramids + 1);
 									break;
 								case "ufo.png":
 									song.Load("ufo.mp3");
 									song.Play();
 
-									int Total_ufos = playerData.totalUFOs + 1;
-									SaveSettings("totalUFOs", Total_ufos);
+									SaveSettings("totalUFOs", playerData.totalUFOs + 1);
 									break;
 								case "holygrail.png":
 									song.Load("holygrail.mp3");
 									song.Play();
 
-									int Total_holygrails = playerData.totalHolyGrails + 1;
-									SaveSettings("totalHolyGrails", Total_holygrails);
+									SaveSettings("totalHolyGrails", playerData.totalHolyGrails + 1);
 									break;
 								case "anchor_icon.png":
 									song.Load("anchor.mp3");
 									song.Play();
 
-									int Total_anchors = playerData.totalAnchors + 1;
-									SaveSettings("totalAnchors", Total_anchors);
+									SaveSettings("totalAnchors", playerData.totalAnchors + 1);
 									break;
 								case "treasure.png":
 									song.Load("treasure.mp3");
 									song.Play();
 
 									treasure_count++;
-									int Total_chests = playerData.totalChests + 1;
-									SaveSettings("totalChests", Total_chests);
+									SaveSettings("totalChests", playerData.totalChests + 1);
 									break;
 							}
 							imagebox.ScaleTo(1.0, 500, Easing.SpringOut);
@@ -737,8 +728,7 @@ namespace SyteMex
 							imagebox.Source = "crab.png";
 
 							crab_count++;
-							int Total_crabs = playerData.totalCrabs + 1;
-							SaveSettings("totalCrabs", Total_crabs);
+							SaveSettings("totalCrabs", playerData.totalCrabs + 1);
 						}
 						// Five crabs lose the round. Both checks run, so one tap could call Lost
 						// and then Won if both counts were reached together.
