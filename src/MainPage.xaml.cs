@@ -514,39 +514,28 @@ namespace SyteMex
 		public void Won()
 		{
             var song = CrossSimpleAudioPlayer.Current;
-			// Always true, so the reset-and-continue branch below always runs right after the page
-			// is pushed.
-			bool oldValue = true;
-			
             Navigation.PushModalAsync(new WonPage());
             song.Load("hornpipe.mp3");
             song.Play();
 
-			if (oldValue)
-			{
-				// Round goes up before NewGame so the next layout uses the smaller chest count for
-				// the new round.
-				round++;
-				resetGrid();
-				totalGamesWon++;
-				SaveSettings("totalGamesWon", totalGamesWon);
+			// Round goes up before NewGame so the next layout uses the smaller chest count for
+			// the new round.
+			round++;
+			resetGrid();
+			totalGamesWon++;
+			SaveSettings("totalGamesWon", totalGamesWon);
 
-				NewGame();
-			}
+			NewGame();
 		}
 		public void Lost()
 		{
-			bool oldValue = true;
 			Navigation.PushModalAsync(new LostPage());
 
-			if (oldValue)
-			{
-				// A loss sends play back to round 1, the layout with the most chests.
-				round = 1;
-				resetGrid();
+			// A loss sends play back to round 1, the layout with the most chests.
+			round = 1;
+			resetGrid();
 
-				NewGame();
-			}
+			NewGame();
 		}
 		private void BoxTapped(object sender, EventArgs e)
 		{
