@@ -426,38 +426,38 @@ namespace SyteMex
 			// Of the 13 outcomes, 5 give a bomb, 2 a shovel, 2 a holy grail and 1 each for the rest.
 			int which_artifact = r.Next(13);
 
-			string _artifact = "";
+			string artifactImage = "";
 			switch (which_artifact)
 			{
 				case 0:
-					_artifact = "pyramid.png";
+					artifactImage = "pyramid.png";
 					break;
 				case 1:
 				case 8:
 				case 10:
 				case 11:
 				case 12:
-					_artifact = "bomb.png";
+					artifactImage = "bomb.png";
 					break;
 				case 2:
 				case 9:
-					_artifact = "shovel.png";
+					artifactImage = "shovel.png";
 					break;
 				case 3:
 				case 7:
-					_artifact = "holygrail.png";
+					artifactImage = "holygrail.png";
 					break;
 				case 4:
-					_artifact = "elvis.png";
+					artifactImage = "elvis.png";
 					break;
 				case 5:
-					_artifact = "anchor_icon.png";
+					artifactImage = "anchor_icon.png";
 					break;
 				case 6:
-					_artifact = "ufo.png";
+					artifactImage = "ufo.png";
 					break;
 			}
-			return _artifact;
+			return artifactImage;
 		}
 		/// <summary>
 		/// Puts every box back to the hidden spot image, at full opacity and size, undoing the fade
@@ -769,7 +769,7 @@ namespace SyteMex
 				gameSettings["username"] = "";
 				Application.Current.SavePropertiesAsync();
 			}
-			playerData.username = (gameSettings["username"]).ToString();
+			playerData.username = gameSettings["username"].ToString();
 
 			if (!gameSettings.ContainsKey("totalGames"))
 			{
