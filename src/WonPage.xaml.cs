@@ -11,10 +11,10 @@ namespace SyteMex
         public WonPage()
         {
             InitializeComponent();
-            TapGestureRecognizer mylabeltap = new TapGestureRecognizer();
-            mylabeltap.Command = new Command(() => { this.Content.GestureRecognizers.Remove(mylabeltap); this.Navigation.PopModalAsync(); });
-            mylabeltap.NumberOfTapsRequired = 1;
-            this.Content.GestureRecognizers.Add(mylabeltap);
+            TapGestureRecognizer contentTap = new TapGestureRecognizer();
+            contentTap.Command = new Command(() => { this.Content.GestureRecognizers.Remove(contentTap); this.Navigation.PopModalAsync(); });
+            contentTap.NumberOfTapsRequired = 1;
+            this.Content.GestureRecognizers.Add(contentTap);
         }
     }
 }

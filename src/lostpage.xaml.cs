@@ -10,14 +10,14 @@ namespace SyteMex
         public LostPage()
         {
             InitializeComponent();
-            TapGestureRecognizer mylabeltap = new TapGestureRecognizer();
+            TapGestureRecognizer contentTap = new TapGestureRecognizer();
             // Two modal pops remove this page and the modal page under it; the calls are not
             // awaited, so both start at once.
-            mylabeltap.Command = new Command(() => { this.Content.GestureRecognizers.Remove(mylabeltap); this.Navigation.PopModalAsync(); this.Navigation.PopModalAsync(); });
-            mylabeltap.NumberOfTapsRequired = 1;
+            contentTap.Command = new Command(() => { this.Content.GestureRecognizers.Remove(contentTap); this.Navigation.PopModalAsync(); this.Navigation.PopModalAsync(); });
+            contentTap.NumberOfTapsRequired = 1;
             // The recognizer is attached to the root StackLayout, so taps on the background image
             // outside it are ignored.
-            this.Content.GestureRecognizers.Add(mylabeltap);
+            this.Content.GestureRecognizers.Add(contentTap);
 
         }
     }
