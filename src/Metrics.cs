@@ -28,7 +28,7 @@ namespace SyteMex
             if (playerData.totalChests < 750) { strRank = "Crab Farmer"; imagePath = "Assets/crab.png"; }
             if (playerData.totalChests > 749 && playerData.totalChests < 1500) { strRank = "Cannon Fodder"; imagePath = "Assets/cannonfodder_rank.png"; }
             if (playerData.totalChests > 1499 && playerData.totalChests < 3000) { strRank = "Land Lubber"; imagePath = "Assets/landlubber.png"; }
-            if (playerData.totalChests > 2999 && playerData.totalChests < 5000) { strRank = "Deckhand"; imagePath = "Assets/deckhand.png"; };
+            if (playerData.totalChests > 2999 && playerData.totalChests < 5000) { strRank = "Deckhand"; imagePath = "Assets/deckhand.png"; }
             if (playerData.totalChests > 4999 && playerData.totalChests < 6000) { strRank = "Swarthy Seaman"; imagePath = "Assets/swarthy_seaman.png"; }
             if (playerData.totalChests > 5999 && playerData.totalChests < 8000) { strRank = "Boatswain"; imagePath = "Assets/boatswain.png"; }
             if (playerData.totalChests > 7999 && playerData.totalChests < 10000) { strRank = "First Mate"; imagePath = "Assets/firstmate.png"; }
